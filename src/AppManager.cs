@@ -297,6 +297,17 @@ public class AppManager : MonoBehaviour
 
 	public static void CheckForRateMyApp()
 	{
+		int checks = PlayerPrefs.GetInt("RateMyAppChecks") + 1;
+		PlayerPrefs.SetInt("RateMyAppChecks", checks);
+		if (checks == 5)
+		{
+			MobileNative.Alert("喜欢这个游戏吗?", "请给我们评分", "评分", delegate
+			{
+				Application.OpenURL("http://download.example/app");
+			}, "不", delegate
+			{
+			});
+		}
 	}
 
 	public void RequestNotification()
