@@ -46,7 +46,9 @@ public class BattleTests : Play
 	[Fact]
 	public void TheMatchEndsWhenOnePlayerIsOutAndTheOtherAheadOrBothAreOut()
 	{
-		Run(Battle, "enter CupPlayer2_0 BallPlayer2_0", Misses(1, 50));
+		Run(Battle, Misses(1, 50));
+		Assert.Equal(new[] { "", "" }, Results());
+		Run("enter CupPlayer2_0 BallPlayer2_0");
 		Assert.Equal(new[] { "你输了", "你赢了" }, Results());
 		Assert.Equal("1", Text("gameOverPlayer2Total"));
 		Run(Rematch, Misses(2, 50));
