@@ -13,7 +13,7 @@ namespace Assets.SimpleAndroidNotifications
 
 		public static int SendWithAppIcon(TimeSpan delay, string title, string message, Color smallIconColor, NotificationIcon smallIcon)
 		{
-			var notification = new NotificationParams { Id = ++lastId, Delay = delay, Title = title, Message = message, Ticker = message, SmallIcon = smallIcon, SmallIconColor = smallIconColor, LargeIcon = "app_icon" };
+			var notification = new NotificationParams { Id = ++lastId, Delay = delay, Title = title, Message = message, SmallIcon = smallIcon, SmallIconColor = smallIconColor };
 			Pending.Add(notification);
 			Debug.Log("Notification " + notification.Id + " in " + delay + ": " + title + " " + message);
 			return notification.Id;

@@ -20,7 +20,12 @@ namespace GooglePlayGames
 		public bool authenticated { get; private set; }
 
 		/// <summary>Makes Instance the active Social platform.</summary>
-		public static PlayGamesPlatform Activate() => (PlayGamesPlatform)(Social.Active = Instance = new PlayGamesPlatform());
+		public static PlayGamesPlatform Activate()
+		{
+			Instance = new PlayGamesPlatform();
+			Social.Active = Instance;
+			return Instance;
+		}
 
 		public void Authenticate(Action<bool> callback)
 		{

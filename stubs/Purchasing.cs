@@ -7,9 +7,7 @@ namespace UnityEngine.Purchasing
 {
 	public enum ProductType
 	{
-		Consumable,
-		NonConsumable,
-		Subscription
+		NonConsumable
 	}
 
 	public enum PurchaseProcessingResult
@@ -20,18 +18,12 @@ namespace UnityEngine.Purchasing
 
 	public enum PurchaseFailureReason
 	{
-		PurchasingUnavailable,
-		ProductUnavailable,
-		UserCancelled,
-		PaymentDeclined,
-		Unknown
+		PaymentDeclined
 	}
 
 	public enum InitializationFailureReason
 	{
-		PurchasingUnavailable,
-		NoProductsAvailable,
-		AppNotKnown
+		PurchasingUnavailable
 	}
 
 	public interface IStoreListener

@@ -228,8 +228,6 @@ namespace UnityEngine
 
 		public static T[] FindObjectsOfType<T>() where T : Object =>
 			Engine.Live.Where(g => g.activeSelf).SelectMany(g => g.components).OfType<T>().ToArray();
-
-		public override string ToString() => name;
 	}
 
 	public sealed class GameObject : Object

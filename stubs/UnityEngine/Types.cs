@@ -36,9 +36,7 @@ namespace UnityEngine
 
 	public struct Quaternion
 	{
-		public float x, y, z, w;
-
-		public static Quaternion identity => new Quaternion { w = 1f };
+		public static Quaternion identity => new Quaternion();
 	}
 
 	public struct Color
