@@ -104,5 +104,8 @@ public static class Host
 			Console.WriteLine(animator.name + ": " + string.Join(" ", animator.bools.Select(b => b.Key + "=" + b.Value)));
 		foreach (var animation in UnityEngine.Object.FindObjectsOfType<Animation>().Where(a => a.lastClip != null))
 			Console.WriteLine(animation.name + ": played " + animation.lastClip);
+		foreach (var source in UnityEngine.Object.FindObjectsOfType<AudioSource>().Where(s => s.isPlaying))
+			Console.WriteLine(source.name + ": playing " + source.clip.name);
+		Console.WriteLine("hidden: " + string.Join(", ", UnityEngine.Object.FindObjectsOfType<Transform>(true).Where(t => !t.gameObject.activeSelf).Select(t => t.name)));
 	}
 }

@@ -71,6 +71,8 @@ public static class Scenes
 		Wire(game);
 		Wire(game.GetComponent<MainMenuScript>());
 		Part(named["cameraForScreenShoot"], typeof(Camera));
+		foreach (var hidden in new[] { "pauseMenu", "loadingScreen", "canvas4share", "cameraForScreenShoot" }.Where(named.ContainsKey))
+			named[hidden].SetActive(false);
 		var music = Thing("Music", "Untagged", typeof(AudioSource)).AddComponent<Music>();
 		music.GetComponent<AudioSource>().enabled = false;
 		Wire(music);

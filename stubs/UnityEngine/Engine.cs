@@ -226,8 +226,10 @@ namespace UnityEngine
 
 		public static T FindObjectOfType<T>() where T : Object => FindObjectsOfType<T>().FirstOrDefault();
 
-		public static T[] FindObjectsOfType<T>() where T : Object =>
-			Engine.Live.Where(g => g.activeSelf).SelectMany(g => g.components).OfType<T>().ToArray();
+		public static T[] FindObjectsOfType<T>() where T : Object => FindObjectsOfType<T>(false);
+
+		public static T[] FindObjectsOfType<T>(bool includeInactive) where T : Object =>
+			Engine.Live.Where(g => includeInactive || g.activeSelf).SelectMany(g => g.components).OfType<T>().ToArray();
 	}
 
 	public sealed class GameObject : Object
