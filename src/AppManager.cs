@@ -22,7 +22,7 @@ public class AppManager : MonoBehaviour
 		// this must run before LoadScene.
 		DontDestroyOnLoad(this);
 		Application.targetFrameRate = 80;
-		isShowing = true;
+		isShowing = false;
 		// Replace with your app ID
 		var appId = "YOUR_APP_ID";
 

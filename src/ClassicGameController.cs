@@ -414,6 +414,7 @@ public class ClassicGameController : MonoBehaviour
 			{
 				StartCoroutine(ShowInterstitial());
 				ads = 0;
+				PlayerPrefs.SetInt("Ads", ads);
 			}
 		}
 		if (appManager == null)

@@ -201,7 +201,7 @@ public class MainMenuScript : MonoBehaviour
     public void SwitchMode(int mode)
     {
        
-        if (mode == 1)
+        if (!blocker && mode == 1)
         {
             blocker = true;
             StartCoroutine(RestartC(1));
@@ -212,7 +212,7 @@ public class MainMenuScript : MonoBehaviour
             Answers.LogContentView("Classic Mode", "Buttons", "buttonClassicMode");
 
         }
-        else if (mode == 2)
+        else if (!blocker && mode == 2)
         {
             blocker = true;
             StartCoroutine(RestartC(2));
@@ -251,6 +251,7 @@ public class MainMenuScript : MonoBehaviour
         locTex.ReadPixels(new Rect(0, 0, rendTex.width, rendTex.height), 0, 0);
         locTex.Apply();
         var bytes = locTex.EncodeToPNG();
+        Destroy(locTex);
         File.WriteAllBytes(Application.persistentDataPath + "/screenshot.png", bytes);
         yield return new WaitForSeconds(0.3f);
         //share screenshoot
@@ -262,13 +263,16 @@ public class MainMenuScript : MonoBehaviour
             AndroidJavaClass intentClass = new AndroidJavaClass("android.content.Intent");
             AndroidJavaObject intentObject = new AndroidJavaObject("android.content.Intent");
             intentObject.Call<AndroidJavaObject>("setAction", intentClass.GetStatic<string>("ACTION_SEND"));
-            AndroidJavaClass uriClass = new AndroidJavaClass("android.net.Uri");
-            AndroidJavaObject uriObject = uriClass.CallStatic<AndroidJavaObject>("parse", "file://" + shareFilename);
-            intentObject.Call<AndroidJavaObject>("putExtra", intentClass.GetStatic<string>("EXTRA_STREAM"), uriObject);
-            intentObject.Call<AndroidJavaObject>("setType", "image/png");
-            intentObject.Call<AndroidJavaObject>("putExtra", intentClass.GetStatic<string>("EXTRA_TEXT"), "Beat my score in #100balls - Play now for FREE: http://download.example/app");
             AndroidJavaClass unity = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
             AndroidJavaObject currentActivity = unity.GetStatic<AndroidJavaObject>("currentActivity");
+            // A content:// address from the FileProvider in Plugins/Android, readable by the app that receives it
+            AndroidJavaClass providerClass = new AndroidJavaClass("androidx.core.content.FileProvider");
+            AndroidJavaObject fileObject = new AndroidJavaObject("java.io.File", shareFilename);
+            AndroidJavaObject uriObject = providerClass.CallStatic<AndroidJavaObject>("getUriForFile", currentActivity, Application.identifier + ".fileprovider", fileObject);
+            intentObject.Call<AndroidJavaObject>("putExtra", intentClass.GetStatic<string>("EXTRA_STREAM"), uriObject);
+            intentObject.Call<AndroidJavaObject>("addFlags", intentClass.GetStatic<int>("FLAG_GRANT_READ_URI_PERMISSION"));
+            intentObject.Call<AndroidJavaObject>("setType", "image/png");
+            intentObject.Call<AndroidJavaObject>("putExtra", intentClass.GetStatic<string>("EXTRA_TEXT"), "Beat my score in #100balls - Play now for FREE: http://download.example/app");
             AndroidJavaObject jChooser = intentClass.CallStatic<AndroidJavaObject>("createChooser", intentObject, "YO! I Love Who Lurks!");
             currentActivity.Call("startActivity", jChooser);
         }

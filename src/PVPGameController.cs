@@ -601,6 +601,7 @@ public class PVPGameController : MonoBehaviour
                 {
                     StartCoroutine(ShowInterstitial());
                     ads = 0;
+                    PlayerPrefs.SetInt("Ads", ads);
                 }
             }
             Fabric.Answers.Answers.LogLevelEnd("PVP Mode", null, null, null);

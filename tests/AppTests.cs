@@ -29,7 +29,10 @@ public class AppTests : Play
 		Assert.Equal("33", Text("shareScoreText"));
 		var png = File.ReadAllBytes(Path.Combine(Application.persistentDataPath, "screenshot.png"));
 		Assert.Equal(new byte[] { 137, 80, 78, 71 }, png.Take(4));
-		Assert.Contains("currentActivity.startActivity(android.content.Intent.createChooser)", Log());
+		string log = Log();
+		Assert.Contains("currentActivity.startActivity(android.content.Intent.createChooser)", log);
+		Assert.Contains("FileProvider.getUriForFile", log);
+		Assert.DoesNotContain("file://", log);
 		Assert.Null(GameObject.Find("loadingScreen"));
 	}
 

@@ -75,6 +75,17 @@ public class BattleTests : Play
 	}
 
 	[Fact]
+	public void TheMatchCountRestartsAtTheSecondMatchThoughTheAppClosesBeforeItsAd()
+	{
+		PlayerPrefs.SetInt("RateMyAppChecks", 5);
+		string draw = Misses(1, 50) + "\n" + Misses(2, 50);
+		Run(Battle, draw, "wait 1", Rematch, draw);
+		Restart();
+		Run("wait 9", Battle, draw, "wait 1");
+		Assert.DoesNotContain("INTERSTITIAL shown", Log());
+	}
+
+	[Fact]
 	public void ResetAsksAndOnlyYesZeroesBothTallies()
 	{
 		ObscuredPrefs.SetInt("Player1ScoreBattle", 3);

@@ -182,6 +182,17 @@ public class ClassicTests : Play
 	}
 
 	[Fact]
+	public void TheGameOverCountRestartsAtTheSecondGameOverThoughTheAppClosesBeforeItsAd()
+	{
+		PlayerPrefs.SetInt("RateMyAppChecks", 5);
+		string gameOver = "tap StartTheGame\nwait 1\n" + Misses(0, 100);
+		Run("wait 0.1", gameOver, "tap Restart 1", "wait 2", gameOver, "wait 5.2");
+		Restart();
+		Run("wait 11", gameOver, "wait 6");
+		Assert.DoesNotContain("INTERSTITIAL shown", Log());
+	}
+
+	[Fact]
 	public void PauseStopsTimeAndRestartFromPauseAsksFirst()
 	{
 		Run(Started, "enter Cup0 Ball0", "tap Pause");

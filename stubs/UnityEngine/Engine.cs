@@ -220,7 +220,13 @@ namespace UnityEngine
 
 		public static GameObject Instantiate(GameObject original, Vector3 position, Quaternion rotation) => Engine.Clone(original, position);
 
-		public static void Destroy(GameObject obj) => Engine.Destroy(obj);
+		public static void Destroy(Object obj)
+		{
+			if (obj is GameObject go)
+				Engine.Destroy(go);
+			else
+				obj.destroyed = true;
+		}
 
 		public static void DontDestroyOnLoad(Object target) => ((target as Component)?.gameObject ?? (GameObject)target).kept = true;
 

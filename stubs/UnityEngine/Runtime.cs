@@ -44,6 +44,8 @@ namespace UnityEngine
 
 		public static string persistentDataPath { get; internal set; }
 
+		public static string identifier => "com.example.cupballs";
+
 		public static bool isEditor => false;
 
 		public static RuntimePlatform platform => RuntimePlatform.Android;
