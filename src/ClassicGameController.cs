@@ -1,3 +1,4 @@
+using Assets.SimpleAndroidNotifications;
 using CodeStage.AntiCheat.ObscuredTypes;
 using Fabric.Answers;
 using Stores;
@@ -129,10 +130,9 @@ public class ClassicGameController : MonoBehaviour
 
 	private void Start()
 	{
-		GameObject[] array = balls;
-		foreach (GameObject key in array)
+		foreach (GameObject ball in balls)
 		{
-			ballDictionary.Add(key, 0);
+			ballDictionary.Add(ball, 0);
 		}
 		ballCount = 100;
 		Sounds = PlayerPrefs.GetInt("SoundSettings");
@@ -154,7 +154,7 @@ public class ClassicGameController : MonoBehaviour
 		StartCoroutine(StartWait());
 		if (appManager == null)
 		{
-			appManager = UnityEngine.Object.FindObjectOfType<AppManager>();
+			appManager = FindObjectOfType<AppManager>();
 		}
 		videoViewLimit = 0;
 	}
@@ -173,7 +173,7 @@ public class ClassicGameController : MonoBehaviour
 
 	public void Pause()
 	{
-		if (Time.timeScale == 1.0)
+		if (Time.timeScale == 1f)
 		{
 			doorAnimator.SetBool("Pressed", false);
 			pauseMenu.SetActive(true);
@@ -181,7 +181,7 @@ public class ClassicGameController : MonoBehaviour
 			Time.timeScale = 0f;
 			if (appManager == null)
 			{
-				appManager = UnityEngine.Object.FindObjectOfType<AppManager>();
+				appManager = FindObjectOfType<AppManager>();
 			}
 			appManager.Showit();
 		}
@@ -269,10 +269,7 @@ public class ClassicGameController : MonoBehaviour
 		if ((Input.GetKeyDown(KeyCode.Escape) && !blocker && !isStarted) || (Input.GetKeyDown(KeyCode.Escape) && !blocker && gameOver))
 		{
 			blocker = true;
-			new AndroidJavaClass("com.unity3d.player.UnityPlayer").GetStatic<AndroidJavaObject>("currentActivity").Call<bool>("moveTaskToBack", new object[1]
-			{
-				true
-			});
+			new AndroidJavaClass("com.unity3d.player.UnityPlayer").GetStatic<AndroidJavaObject>("currentActivity").Call<bool>("moveTaskToBack", true);
 		}
 		else if ((Input.GetKeyDown(KeyCode.Escape) && blocker && !isStarted) || (Input.GetKeyDown(KeyCode.Escape) && blocker && gameOver))
 		{
@@ -328,23 +325,23 @@ public class ClassicGameController : MonoBehaviour
 
 	private void UpdateScore()
 	{
-		if ((int)score > ObscuredPrefs.GetInt("100BallzOfflineBestScore"))
+		if (score > ObscuredPrefs.GetInt("100BallzOfflineBestScore"))
 		{
-			ObscuredPrefs.SetInt("100BallzOfflineBestScore", (int)score);
+			ObscuredPrefs.SetInt("100BallzOfflineBestScore", score);
 			shareIconAnim.Play();
 		}
-		if ((int)level > ObscuredPrefs.GetInt("100BallzOfflineBestLevel"))
+		if (level > ObscuredPrefs.GetInt("100BallzOfflineBestLevel"))
 		{
-			ObscuredPrefs.SetInt("100BallzOfflineBestLevel", (int)level);
+			ObscuredPrefs.SetInt("100BallzOfflineBestLevel", level);
 		}
-		if ((int)score > ObscuredPrefs.GetInt("100BallsSezona1"))
+		if (score > ObscuredPrefs.GetInt("100BallsSezona1"))
 		{
-			ObscuredPrefs.SetInt("100BallsSezona1", (int)score);
+			ObscuredPrefs.SetInt("100BallsSezona1", score);
 		}
-		Assets.SimpleAndroidNotifications.NotificationManager.CancelAll();
-		Assets.SimpleAndroidNotifications.NotificationManager.SendWithAppIcon(TimeSpan.FromHours(UnityEngine.Random.Range(6, 13)), "Can you beat your score?", "Your best: " + ObscuredPrefs.GetInt("100BallzOfflineBestScore") + ". Play now!", new Color(0f, 0.6f, 0f), Assets.SimpleAndroidNotifications.NotificationIcon.Event);
-		Assets.SimpleAndroidNotifications.NotificationManager.SendWithAppIcon(TimeSpan.FromDays(4.0), "It's been a while.", "Take a break, play 100 Balls.", new Color(1f, 0.25f, 0.25f), Assets.SimpleAndroidNotifications.NotificationIcon.Bell);
-		Assets.SimpleAndroidNotifications.NotificationManager.SendWithAppIcon(TimeSpan.FromDays(2.0), "Today is your day!", "Have it by the balls. Play 100 Balls.", new Color(0f, 0.6f, 1f), Assets.SimpleAndroidNotifications.NotificationIcon.Bell);
+		NotificationManager.CancelAll();
+		NotificationManager.SendWithAppIcon(TimeSpan.FromHours(UnityEngine.Random.Range(6, 13)), "Can you beat your score?", "Your best: " + ObscuredPrefs.GetInt("100BallzOfflineBestScore") + ". Play now!", new Color(0f, 0.6f, 0f), NotificationIcon.Event);
+		NotificationManager.SendWithAppIcon(TimeSpan.FromDays(4.0), "It's been a while.", "Take a break, play 100 Balls.", new Color(1f, 0.25f, 0.25f), NotificationIcon.Bell);
+		NotificationManager.SendWithAppIcon(TimeSpan.FromDays(2.0), "Today is your day!", "Have it by the balls. Play 100 Balls.", new Color(0f, 0.6f, 1f), NotificationIcon.Bell);
 		if (Social.localUser.authenticated)
 		{
 			Social.ReportScore(ObscuredPrefs.GetInt("100BallsSezona1"), "game100ballsbestscore", delegate(bool success)
@@ -370,7 +367,7 @@ public class ClassicGameController : MonoBehaviour
 		yield return new WaitForSeconds(0.5f);
 		if (appManager == null)
 		{
-			appManager = UnityEngine.Object.FindObjectOfType<AppManager>();
+			appManager = FindObjectOfType<AppManager>();
 		}
 		appManager.ShowInterstitial();
 	}
@@ -406,7 +403,7 @@ public class ClassicGameController : MonoBehaviour
 			{
 				if (appManager == null)
 				{
-					appManager = UnityEngine.Object.FindObjectOfType<AppManager>();
+					appManager = FindObjectOfType<AppManager>();
 				}
 				appManager.RequestInterstitial();
 			}
@@ -419,7 +416,7 @@ public class ClassicGameController : MonoBehaviour
 		}
 		if (appManager == null)
 		{
-			appManager = UnityEngine.Object.FindObjectOfType<AppManager>();
+			appManager = FindObjectOfType<AppManager>();
 		}
 		appManager.RequestVideoAds();
 	}
@@ -451,9 +448,9 @@ public class ClassicGameController : MonoBehaviour
 	private void LevelCheck()
 	{
 		ballCounterForLevel++;
-		if ((int)level <= 30 && (int)ballCounterForLevel >= (int)tempScoreChanger)
+		if (level <= 30 && ballCounterForLevel >= tempScoreChanger)
 		{
-			if ((int)level % 2 == 0 && (int)level <= 29 && (int)ballCounterForLevel >= (int)tempScoreChanger)
+			if (level % 2 == 0 && level <= 29 && ballCounterForLevel >= tempScoreChanger)
 			{
 				cupsController.ChangeSpeed(0f, 1);
 			}
@@ -461,7 +458,7 @@ public class ClassicGameController : MonoBehaviour
 			cupsController.ChangeSpeed(0.095f, 0);
 			ballCounterForLevel = 0;
 			tempScoreChanger += 5;
-			levelText.GetComponent<Text>().text = "关卡 " + level;
+			levelText.text = "关卡 " + level;
 			if (Sounds == 0)
 			{
 				levelAudio.Play();
@@ -474,7 +471,7 @@ public class ClassicGameController : MonoBehaviour
 		if (!stopScoreMultiplier)
 		{
 			ballCounter++;
-			if ((int)ballCounter >= 20)
+			if (ballCounter >= 20)
 			{
 				scoreMultiplier++;
 				ballCounter = 0;
@@ -483,7 +480,7 @@ public class ClassicGameController : MonoBehaviour
 				multiplierText.text = "X" + scoreMultiplier;
 				if (Sounds == 0)
 				{
-					if ((double)muiltiplierAudio.pitch <= 1.2)
+					if (muiltiplierAudio.pitch <= 1.2)
 					{
 						muiltiplierAudio.pitch += 0.015f;
 					}
@@ -499,7 +496,7 @@ public class ClassicGameController : MonoBehaviour
 		}
 		if (stopScoreMultiplier)
 		{
-			if ((int)scoreMultiplier >= 2 && Sounds == 0)
+			if (scoreMultiplier >= 2 && Sounds == 0)
 			{
 				multiplierEndAudio.Play();
 				muiltiplierAudio.pitch = 0.985f;
@@ -526,8 +523,7 @@ public class ClassicGameController : MonoBehaviour
 
 	public void RewardedVideoCompleted()
 	{
-		int num = videoViewLimit;
-		if (num == 1)
+		if (videoViewLimit == 1)
 		{
 			mainCanvasControl.Play("RewardedComplete");
 			extraballs40.SetActive(true);
@@ -536,7 +532,7 @@ public class ClassicGameController : MonoBehaviour
 			ballsLeftText.text = ballCount.ToString();
 			blockDoors = false;
 		}
-		else if (num == 2)
+		else if (videoViewLimit == 2)
 		{
 			mainCanvasControl.Play("RewardedComplete");
 			extraballs60.SetActive(true);
@@ -546,7 +542,7 @@ public class ClassicGameController : MonoBehaviour
 			ballsLeftText.text = ballCount.ToString();
 			blockDoors = false;
 		}
-		else if (num == 3)
+		else if (videoViewLimit == 3)
 		{
 			mainCanvasControl.Play("RewardedComplete");
 			extraballs80.SetActive(true);
@@ -555,7 +551,7 @@ public class ClassicGameController : MonoBehaviour
 			ballsLeftText.text = ballCount.ToString();
 			fill = 1f;
 			blockDoors = false;
-			UnityEngine.Object.FindObjectOfType<Music>().ChangeMusic();
+			FindObjectOfType<Music>().ChangeMusic();
 		}
 	}
 
@@ -567,7 +563,7 @@ public class ClassicGameController : MonoBehaviour
 			doorAnimator.SetBool("Pressed", false);
 			if (appManager == null)
 			{
-				appManager = UnityEngine.Object.FindObjectOfType<AppManager>();
+				appManager = FindObjectOfType<AppManager>();
 			}
 			appManager.ShowVideo();
 			Answers.LogCustom("Play Rewarded Video");
@@ -597,7 +593,7 @@ public class ClassicGameController : MonoBehaviour
 				}
 				if (appManager == null)
 				{
-					appManager = UnityEngine.Object.FindObjectOfType<AppManager>();
+					appManager = FindObjectOfType<AppManager>();
 				}
 				mainCanvasControl.gameObject.SetActive(true);
 				if (appManager.rewardedVideoAd != null && videoViewLimit < 3)
@@ -638,7 +634,7 @@ public class ClassicGameController : MonoBehaviour
 			else if (ballDictionary[collision.gameObject] == 3)
 			{
 				ballDictionary.Remove(collision.gameObject);
-				UnityEngine.Object.Destroy(collision.gameObject);
+				Destroy(collision.gameObject);
 			}
 		}
 	}

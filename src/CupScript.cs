@@ -49,8 +49,8 @@ public class CupScript : MonoBehaviour
 		{
 			gameController.ballDictionary[collision.gameObject] = 1;
 			gameController.CheckForScoreMultiplier();
-			gameController.AddScore((cupColorID + 1) * (int)gameController.scoreMultiplier);
-			tempCupScore += (cupColorID + 1) * (int)gameController.scoreMultiplier;
+			gameController.AddScore((cupColorID + 1) * gameController.scoreMultiplier);
+			tempCupScore += (cupColorID + 1) * gameController.scoreMultiplier;
 			firstBallPass = true;
 			textFadeWait = 1f;
 			scoreCountMesh.text = "+ " + tempCupScore;

@@ -22,18 +22,17 @@ public class CupsController : MonoBehaviour
 
 	private void Start()
 	{
-		GameObject[] array = balls;
-		foreach (GameObject key in array)
+		foreach (GameObject ball in balls)
 		{
-			ballsDictionaryColorSettings.Add(key, 0);
+			ballsDictionaryColorSettings.Add(ball, 0);
 		}
 	}
 
 	private void FixedUpdate()
 	{
-		cup[0].velocity = new Vector2((float)cupSpeed * (int)cupDirection, 0f);
-		cup[1].velocity = new Vector2((float)cupSpeed * (int)cupDirection, 0f);
-		cup[2].velocity = new Vector2((float)cupSpeed * (int)cupDirection, 0f);
+		cup[0].velocity = new Vector2(cupSpeed * cupDirection, 0f);
+		cup[1].velocity = new Vector2(cupSpeed * cupDirection, 0f);
+		cup[2].velocity = new Vector2(cupSpeed * cupDirection, 0f);
 	}
 
 	public void ChangeSpeed(ObscuredFloat speed, ObscuredInt randomColor)
@@ -46,11 +45,11 @@ public class CupsController : MonoBehaviour
 	{
 		if (collision.tag == "Cup")
 		{
-			CupScript component = collision.GetComponent<CupScript>();
-			int num = UnityEngine.Random.Range(0, randomColorExpander);
-			component.CupChange(colorID[num], num);
-			component.ResetCup();
-			collision.gameObject.transform.position = new Vector3(6 * -(int)cupDirection, -2f, 0f);
+			CupScript cup = collision.GetComponent<CupScript>();
+			int cupID = Random.Range(0, randomColorExpander);
+			cup.CupChange(colorID[cupID], cupID);
+			cup.ResetCup();
+			collision.gameObject.transform.position = new Vector3(6 * -cupDirection, -2f, 0f);
 		}
 	}
 }
