@@ -249,8 +249,7 @@ public class PVPGameController : MonoBehaviour
 
             if (Sounds == 0)
             {
-                var click = gameObject.GetComponent<MainMenuScript>();
-                click.click.Play();
+                GetComponent<MainMenuScript>().click.Play();
             }
             mainCanvasControl.gameObject.SetActive(false);
         }
@@ -336,8 +335,8 @@ public class PVPGameController : MonoBehaviour
             cupsController.ChangeSpeed(0.095f, 0);
             ballCounterForLevel = 0;
             tempScoreChanger += 10;
-            levelPlayer1Text.GetComponent<Text>().text = "关卡 " + level;
-            levelPlayer2Text.GetComponent<Text>().text = "关卡 " + level;
+            levelPlayer1Text.text = "关卡 " + level;
+            levelPlayer2Text.text = "关卡 " + level;
             if(Sounds == 0)
             {
                 levelAudio.Play();
@@ -466,7 +465,7 @@ public class PVPGameController : MonoBehaviour
     {
         if (scorePlayer1 > scorePlayer2)
         {
-            player1TotalWins = ++player1TotalWins;
+            player1TotalWins++;
 
             ObscuredPrefs.SetInt("Player1ScoreBattle", player1TotalWins);
 
@@ -479,7 +478,7 @@ public class PVPGameController : MonoBehaviour
 
         else if (scorePlayer2 > scorePlayer1)
         {
-            player2TotalWins = ++player2TotalWins;
+            player2TotalWins++;
 
             ObscuredPrefs.SetInt("Player2ScoreBattle", player2TotalWins);
 
@@ -547,8 +546,7 @@ public class PVPGameController : MonoBehaviour
     /// </summary>
     void GameOver(bool isPlayer1)
     {
-        AndroidJavaClass obj = new AndroidJavaClass("com.mobbanana.host.MobCompat");
-        obj.CallStatic("showLog");
+        new AndroidJavaClass("com.mobbanana.host.MobCompat").CallStatic("showLog");
 
 
         if (isPlayer1)
