@@ -89,18 +89,18 @@ public class MainMenuScript : MonoBehaviour
             {
                 if (success)
                 {
-                    Social.ReportScore(ObscuredPrefs.GetInt("100BallsSezona1"), "YOUR_LEADERBOARD_ID", success1 =>
+                    Social.ReportScore(ObscuredPrefs.GetInt("100BallsSezona1"), GPGSIds.leaderboard_best_players, success1 =>
 
                     {
                         if (success1)
                         {
                             controller.loadingScreen.SetActive(false); 
-                            PlayGamesPlatform.Instance.ShowLeaderboardUI("YOUR_LEADERBOARD_ID");
+                            PlayGamesPlatform.Instance.ShowLeaderboardUI(GPGSIds.leaderboard_best_players);
                         }
                         else
                         {
                             controller.loadingScreen.SetActive(false);
-                            PlayGamesPlatform.Instance.ShowLeaderboardUI("YOUR_LEADERBOARD_ID");
+                            PlayGamesPlatform.Instance.ShowLeaderboardUI(GPGSIds.leaderboard_best_players);
                         }
                     });
                 }
@@ -108,17 +108,17 @@ public class MainMenuScript : MonoBehaviour
         }
         else
         {
-            Social.ReportScore(ObscuredPrefs.GetInt("100BallsSezona1"), "YOUR_LEADERBOARD_ID", success1 =>
+            Social.ReportScore(ObscuredPrefs.GetInt("100BallsSezona1"), GPGSIds.leaderboard_best_players, success1 =>
             {
                 if (success1)
                 {
                     controller.loadingScreen.SetActive(false);
-                    PlayGamesPlatform.Instance.ShowLeaderboardUI("YOUR_LEADERBOARD_ID");
+                    PlayGamesPlatform.Instance.ShowLeaderboardUI(GPGSIds.leaderboard_best_players);
                 }
                 else
                 {
                     controller.loadingScreen.SetActive(false);
-                    PlayGamesPlatform.Instance.ShowLeaderboardUI("YOUR_LEADERBOARD_ID");
+                    PlayGamesPlatform.Instance.ShowLeaderboardUI(GPGSIds.leaderboard_best_players);
                 }
             });
         }
