@@ -39,7 +39,7 @@ public class ClassicGameController : MonoBehaviour
 
 	public ObscuredInt scoreMultiplier = 1;
 
-	private ObscuredInt tempScoreChanger = 20;
+	private ObscuredInt ballsForNextLevel = 20;
 
 	public Text bestScoreText;
 
@@ -448,16 +448,16 @@ public class ClassicGameController : MonoBehaviour
 	private void LevelCheck()
 	{
 		ballCounterForLevel++;
-		if (level <= 30 && ballCounterForLevel >= tempScoreChanger)
+		if (level <= 30 && ballCounterForLevel >= ballsForNextLevel)
 		{
-			if (level % 2 == 0 && level <= 29 && ballCounterForLevel >= tempScoreChanger)
+			if (level % 2 == 0 && level <= 29 && ballCounterForLevel >= ballsForNextLevel)
 			{
 				cupsController.ChangeSpeed(0f, 1);
 			}
 			level++;
 			cupsController.ChangeSpeed(0.095f, 0);
 			ballCounterForLevel = 0;
-			tempScoreChanger += 5;
+			ballsForNextLevel += 5;
 			levelText.text = "关卡 " + level;
 			if (Sounds == 0)
 			{

@@ -59,7 +59,7 @@ public class PVPGameController : MonoBehaviour
     /// <summary>
     /// Scored balls needed for the next level: 40, then 50, 60 and so on.
     /// </summary>
-    ObscuredInt tempScoreChanger = 40;
+    ObscuredInt ballsForNextLevel = 40;
 
     public Text levelPlayer1Text;
     public Text levelPlayer2Text;
@@ -322,11 +322,11 @@ public class PVPGameController : MonoBehaviour
     {
         ballCounterForLevel++;
 
-        if (level <= 30 && ballCounterForLevel >= tempScoreChanger)
+        if (level <= 30 && ballCounterForLevel >= ballsForNextLevel)
         {
             // Tested before the increment, so the extra speed change fires when leaving even
             // levels 2 to 28, that is, on reaching 3, 5, ..., 29.
-            if (level % 2 == 0 && level <= 29 && ballCounterForLevel >= tempScoreChanger)
+            if (level % 2 == 0 && level <= 29 && ballCounterForLevel >= ballsForNextLevel)
             {
                 cupsController.ChangeSpeed(0, 1);
             }
@@ -334,7 +334,7 @@ public class PVPGameController : MonoBehaviour
             level++;
             cupsController.ChangeSpeed(0.095f, 0);
             ballCounterForLevel = 0;
-            tempScoreChanger += 10;
+            ballsForNextLevel += 10;
             levelPlayer1Text.text = "关卡 " + level;
             levelPlayer2Text.text = "关卡 " + level;
             if(Sounds == 0)
